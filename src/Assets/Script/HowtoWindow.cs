@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HowtoWindow : MonoBehaviour
+{
+	public UISprite howtoSprite;
+
+	void SetMessageLabel()
+	{
+		int r = Random.Range (0, 7) + 1;
+		howtoSprite.spriteName = "tyu" + r;
+	}
+}
