@@ -23,6 +23,10 @@ public class ShowAds_GameFeat : MonoBehaviour
     void OpenGameFeatAd(){
         try
         {
+            AndroidJavaObject appController = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
+            AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
+            appController.Call("show", activity);
         }
         catch (System.Exception)
         {

@@ -57,7 +57,7 @@ public class MenuMain : MonoBehaviour
 	void Update ()
 
 	{
-		 if (SaveData.initFlg && SaveData.initScene == Constants.SCENE.MAIN) {
+		 if (SaveData.initFlg && SaveData.initScene == Constants.SCENE.MENU) {
 			SaveData.initFlg = false;
 		}
 		 if(Application.platform == RuntimePlatform.Android)

@@ -394,6 +394,48 @@ public class ShipStatus : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// 船を建造する.
+	/// </summary>
+	private void Kenzou() {
+		int playerPoint = SelectPlayerInfo();
+		// 必要コインのチェック
+		if (playerPoint >= saveShipData.getNeedPoint()) {
+			KichiMain.updateCoinFlg = true;
+			// 必要コインをコイン残高から引く
+			UpdatePlayerInfo(playerPoint - saveShipData.getNeedPoint());
+			
+			// 「建造が完了した」ということを初期ステータスのレベル1で登録
+			SelectShipInfo(saveShipData.getShipNo());
+			UpdateOwnerShipStatus(saveShipData.getShipNo(), 1, 1, saveKaryoku);
+			UpdateOwnerShipStatus(saveShipData.getShipNo(), 2, 1, saveTairyoku);
+			UpdateOwnerShipStatus(saveShipData.getShipNo(), 3, 1, saveSokuryoku);
+			UpdateOwnerShipStatus(saveShipData.getShipNo(), 4, 1, saveShasoku);
+			saveShipData.setAttackLv(1);
+			saveShipData.setAttack(saveKaryoku);
+			saveShipData.setHpLv(1);
+			saveShipData.setHp(saveTairyoku);
+			saveShipData.setSpeedLv(1);
+			saveShipData.setSpeed(saveSokuryoku);
+			saveShipData.setShotSpeedLv(1);
+			saveShipData.setShotSpeed(saveShasoku);
+			
+			// 船情報の再表示
+			UpdateShipStatus(saveShipData);
+			// 「建造されました」というメッセージウィンドウを表示する
+			OpenKyokaFinishWindow();
+		} else {
+			// 「コイン不足です」というメッセージウィンドウを表示する
+			OpenCoinBusokuWindow();
+		}
+		
+		bool soundFlg = PlayerPrefs.GetInt ("sound", 1) == 1 ? true : false;
+		// SEを再生する.
+		if (soundFlg) {
+			clickSE.PlayOneShot(clickSE.clip);
+		}
+	}
+	
+	/// <summary>
 	/// コイン不足ウィンドウ制御
 	/// </summary>
 	private void OpenCoinBusokuWindow() {
