@@ -43,6 +43,20 @@ public abstract class GameTest : IDisposable
 		return GameObject.Find(name) != null;
 	}
 
+	// 有効なオブジェクトの下で有効な子
+	protected static bool Active(string parent, string child)
+	{
+		return GameObject.Find(parent).GetComponentsInChildren<Transform>().Any(t => t.gameObject.name == child);
+	}
+
+	// 出撃して戦闘を始める(ステージ選択は最初の未クリアのステージで開く)
+	protected void Sortie(params string[] stageSelect)
+	{
+		Run("send Camera ClickShutsugeki");
+		Run(stageSelect);
+		Run("send Camera SendGameScene", "wait 1.5", "send Camera ChangGameStartMode", "wait 1.5");
+	}
+
 	protected object Query(string sql)
 	{
 		using SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(folder, "CatBattleShip.db") + ";Pooling=False");

@@ -42,3 +42,37 @@ public class LaunchTests : GameTest
 		Assert.Equal(23L, Query("select enemyNo from stage_detail where stageNo = 41 and showNo = 1"));
 	}
 }
+
+public class QuitAndAdsTests : GameTest
+{
+	[Fact]
+	public void QuitUnbindsBillingAndSavesPlayerPrefs()
+	{
+		Launch();
+		string prefs = Path.Combine(folder, "PlayerPrefs.txt");
+		Assert.DoesNotContain("LAST_RECOV_TIME", File.ReadAllText(prefs));
+
+		Run("quit");
+
+		Assert.Contains("LAST_RECOV_TIME", File.ReadAllText(prefs));
+		Assert.Contains("GoogleIAB.unbindService", log.ToString());
+	}
+
+	[Fact]
+	public void AdsReachThePluginsAndPopupsComeBackClosed()
+	{
+		game = new Game(folder);
+		Run("key Escape");
+		Assert.Contains("GameFeatUnityPlugin.loadPopupAd(com.unity3d.player.UnityPlayer.currentActivity, Panel)", log.ToString());
+		Assert.Contains("BBBdidCloseGameFeatPopup", log.ToString());
+		Assert.Contains("GameFeatUnityPlugin.loadExitPopupAd(com.unity3d.player.UnityPlayer.currentActivity, Panel)", log.ToString());
+
+		Run("wait 1", "key Escape");
+		Assert.Contains("AdBannerController.tryCreateBanner(", log.ToString());
+		Assert.Contains("didCloseGameFeatPopup_menu", log.ToString());
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+
+		Run("send ShowAds_Osusume loadGF", "send ShowAds_GameFeat OpenGameFeatAd");
+		Assert.Equal(2, log.ToString().Split("GameFeatAppController.show(").Length - 1);
+	}
+}

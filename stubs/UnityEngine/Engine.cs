@@ -47,7 +47,7 @@ namespace UnityEngine
 		// 起動: 前回の状態を捨て、保存先とStreamingAssetsのURLを設定する
 		public static void Reset(string persistentDataPath, string streamingAssetsPath)
 		{
-			objects.Clear();
+			foreach (GameObject go in objects.ToArray()) Remove(go);
 			destroyQueue.Clear();
 			invokes.Clear();
 			coroutines.Clear();
