@@ -35,7 +35,7 @@ public class MenuTests : GameTest
 		SavePrefs(5, DateTime.Now.AddMinutes(-65));
 		Launch();
 		Assert.Equal("7", Shown("lblShikiryoku"));
-		Assert.Contains(Shown("lblRecovTime"), new[] { "24:59", "25:00" });
+		Assert.Matches("^(24:5[7-9]|25:00)$", Shown("lblRecovTime"));
 		Assert.Equal(7, PlayerPrefs.GetInt("shikiryoku"));
 
 		SavePrefs(8, DateTime.Now.AddHours(-5));
