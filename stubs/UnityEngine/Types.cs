@@ -20,11 +20,6 @@ namespace UnityEngine
 			y = newY;
 			z = newZ;
 		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ", " + z + ")";
-		}
 	}
 
 	public struct Quaternion
