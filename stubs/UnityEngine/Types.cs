@@ -63,7 +63,6 @@ namespace UnityEngine
 
 		// 整数は max を含まない
 		public static int Range(int min, int max) { return random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
 
 	public class AudioClip : Object
