@@ -78,12 +78,14 @@ public class Game
 		for (int i = 0; i < Math.Round(seconds / Engine.FrameTime) && !Engine.ended; i++) Engine.Frame();
 	}
 
-	// シーン名と、有効なラベルの文字・スプライトの画像名
+	// シーン名と、有効なラベルの文字・スプライトの画像名、開いている窓
 	static string Show()
 	{
 		StringBuilder sb = new StringBuilder(Application.loadedLevelName + "\n");
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>()) sb.Append(PathOf(label.transform) + ": " + label.text + "\n");
 		foreach (UISprite sprite in UnityEngine.Object.FindObjectsOfType<UISprite>()) sb.Append(PathOf(sprite.transform) + ": " + sprite.spriteName + "\n");
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (Scenes.closed.Contains(t.gameObject)) sb.Append(PathOf(t) + ": open\n");
 		return sb.ToString();
 	}
 

@@ -11,9 +11,13 @@ public static class Scenes
 	// 名前で共有するオブジェクト(pnlWindowCollider、clickSE など)
 	static Dictionary<string, GameObject> shared;
 
+	// 閉じた状態で作った窓と画像(show が開いているものを出す)
+	public static readonly List<GameObject> closed = new List<GameObject>();
+
 	public static void Build(string name)
 	{
 		shared = new Dictionary<string, GameObject>();
+		closed.Clear();
 		if (name == Splash) BuildSplash();
 		else if (name == "MenuScene") BuildMenu();
 		else if (name == "GameScene") BuildGame();
@@ -119,6 +123,7 @@ public static class Scenes
 		Window(main.howtoWindow);
 		Window(main.tutorialWindow);
 		main.pauseWindow.SetActive(false);
+		closed.Add(main.pauseWindow);
 
 		Enemy enemy = Obj("Enemy").AddComponent<Enemy>();
 		enemy.zakoPrefab = zako;
@@ -188,6 +193,7 @@ public static class Scenes
 	{
 		go.AddComponent<Animation>();
 		go.SetActive(false);
+		closed.Add(go);
 	}
 
 	// フィールドの名前のオブジェクトを作り(共有するものはそれを使い)、フィールドの型のコンポーネントを付けて結ぶ
