@@ -69,7 +69,7 @@ public abstract class GameTest : IDisposable
 	protected void SavePrefs(int shikiryoku, DateTime lastRecovTime)
 	{
 		PlayerPrefs.SetInt("shikiryoku", shikiryoku);
-		PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString());
+		PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 

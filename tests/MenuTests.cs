@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -31,7 +32,23 @@ public class MenuTests : GameTest
 	[Fact]
 	public void OrdersComeBackOneEachHalfHourUpToNine()
 	{
-		Launch();
+		// 端末の言語が起動の間に変わっても最終回復日時を読める
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+			Launch();
+			PlayerPrefs.SetInt("shikiryoku", 5);
+			Run("quit");
+			CultureInfo.CurrentCulture = new CultureInfo("ja-JP");
+			Launch();
+			Assert.Equal("5", Shown("lblShikiryoku"));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+
 		SavePrefs(5, DateTime.Now.AddMinutes(-65));
 		Launch();
 		Assert.Equal("7", Shown("lblShikiryoku"));

@@ -306,7 +306,7 @@ public class MenuMain : MonoBehaviour
 					shikiryoku = 9;
 					PlayerPrefs.SetInt("shikiryoku", shikiryoku);
 					lastRecovTime = System.DateTime.Now;
-					PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString());
+					PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					PlayerPrefs.Save();
 					debugLbl.text += "SuccessInApp セーブ完了";
 					print("セーブ終わり");
@@ -334,10 +334,10 @@ public class MenuMain : MonoBehaviour
 		if (PlayerPrefs.GetString("LAST_RECOV_TIME", "newDate").Equals("newDate")) {
 			//最終回復日時が初期設定の場合
 			lastRecovTime = System.DateTime.Now;
-			PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString());
+			PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		} else {
 			//最終回復日時が格納されている場合
-			lastRecovTime = System.DateTime.Parse(PlayerPrefs.GetString("LAST_RECOV_TIME"));
+			lastRecovTime = System.DateTime.Parse(PlayerPrefs.GetString("LAST_RECOV_TIME"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		if (shikiryoku < 9 ) {
 			CalcShikiryoku();
@@ -383,8 +383,8 @@ public class MenuMain : MonoBehaviour
 		
 		//値を保存
 		PlayerPrefs.SetInt("shikiryoku", shikiryoku);
-		PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString());
-		PlayerPrefs.SetString("NEXT_RECOV_TIME", nextRecovTime.ToString());
+		PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		PlayerPrefs.SetString("NEXT_RECOV_TIME", nextRecovTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 		UpdateShikiryokuLabel();
 	}

@@ -33,9 +33,9 @@ public class Enemy_Bullet : MonoBehaviour {
 		Vector3 from = transform.localPosition;
 		Vector3 to = playerObj.transform.localPosition;
 		
-		float m = (from.y - to.y) / to.x;
+		float m = (from.y - to.y) / (from.x - to.x);
 		
-		float x_360 = m * 460 + from.y;
+		float x_360 = from.y - m * (from.x + 500);
 		
 		// 進まなければならない移動菅
 		float hankei = Mathf.Sqrt((from.x - to.x) * (from.x - to.x) + (from.y - to.y) * (from.y - to.y));

@@ -139,7 +139,7 @@ public class GameMain : MonoBehaviour
 				int shikiryoku = PlayerPrefs.GetInt ("shikiryoku", 9);
 				shikiryoku--;
 				PlayerPrefs.SetInt("shikiryoku", shikiryoku);
-				PlayerPrefs.SetString("LAST_RECOV_TIME", System.DateTime.Now.ToString());
+				PlayerPrefs.SetString("LAST_RECOV_TIME", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				PlayerPrefs.Save();
 
 				if(sound){
@@ -161,7 +161,7 @@ public class GameMain : MonoBehaviour
 				int shikiryoku = PlayerPrefs.GetInt ("shikiryoku", 9);
 				shikiryoku--;
 				PlayerPrefs.SetInt("shikiryoku", shikiryoku);
-				PlayerPrefs.SetString("LAST_RECOV_TIME", System.DateTime.Now.ToString());
+				PlayerPrefs.SetString("LAST_RECOV_TIME", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				PlayerPrefs.Save();
 
 				gameOverUpdateFlg = true;

@@ -652,6 +652,7 @@ public class ShipStatus : MonoBehaviour {
 			if (db.IsConnectionOpen) {
  				db.Close();
 			}
+			throw;
 		}
 	}
 	
@@ -673,6 +674,7 @@ public class ShipStatus : MonoBehaviour {
 			if (db.IsConnectionOpen) {
  				db.Close();
 			}
+			throw;
 		}
 	}
 }

@@ -23,6 +23,8 @@ public class Splash : MonoBehaviour
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         StartCoroutine("checkDB");
+        if (Application.platform != RuntimePlatform.Android)
+            return;
 
         AndroidJavaClass gf = new AndroidJavaClass(
             "jp.basicinc.gamefeat.android.unity.GameFeatUnityPlugin"
@@ -617,7 +619,10 @@ public class Splash : MonoBehaviour
             db.Open(Constants.dbFilePath);
             DataTable result = db.ExecuteQuery(query);
             if (result.Rows.Count == 0)
+            {
+                db.Close();
                 return;
+            }
 
             if (sType == 2)
                 updLevel = int.Parse(result[0]["hpLv"].ToString());
@@ -1033,6 +1038,10 @@ public class Splash : MonoBehaviour
             WWW www = new WWW(filePath);
             yield return www;
             updData = www.text;
+        }
+        else
+        {
+            updData = File.ReadAllText(filePath);
         }
 
         try
