@@ -303,7 +303,7 @@ public class MenuMain : MonoBehaviour
 	{
 		debugLbl.text += "SuccessInAppはいった";
 			//アイテム消費完了リアクション
-					shikiryoku = 9;
+					shikiryoku = Constants.MAX_SHIKIRYOKU;
 					PlayerPrefs.SetInt("shikiryoku", shikiryoku);
 					lastRecovTime = System.DateTime.Now;
 					PlayerPrefs.SetString("LAST_RECOV_TIME", lastRecovTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -330,7 +330,7 @@ public class MenuMain : MonoBehaviour
 	}
 	
 	void UpdateShikiryoku() {
-		shikiryoku = PlayerPrefs.GetInt("shikiryoku", 9);
+		shikiryoku = PlayerPrefs.GetInt("shikiryoku", Constants.MAX_SHIKIRYOKU);
 		if (PlayerPrefs.GetString("LAST_RECOV_TIME", "newDate").Equals("newDate")) {
 			//最終回復日時が初期設定の場合
 			lastRecovTime = System.DateTime.Now;
@@ -339,7 +339,7 @@ public class MenuMain : MonoBehaviour
 			//最終回復日時が格納されている場合
 			lastRecovTime = System.DateTime.Parse(PlayerPrefs.GetString("LAST_RECOV_TIME"), System.Globalization.CultureInfo.InvariantCulture);
 		}
-		if (shikiryoku < 9 ) {
+		if (shikiryoku < Constants.MAX_SHIKIRYOKU ) {
 			CalcShikiryoku();
 		}
 		
@@ -347,29 +347,29 @@ public class MenuMain : MonoBehaviour
 	
 	void CalcShikiryoku() {
 		System.TimeSpan elapseTime = System.DateTime.Now.Subtract(lastRecovTime);
-		int recovSikiryoku = (int)System.Math.Floor(elapseTime.TotalSeconds / 1800d);
+		int recovSikiryoku = (int)System.Math.Floor(elapseTime.TotalSeconds / (Constants.RECOV_SHIKI_TIME * 60d));
 		shikiryoku = shikiryoku + recovSikiryoku;
 		
-		if (shikiryoku > 9) {
-			shikiryoku = 9;
+		if (shikiryoku > Constants.MAX_SHIKIRYOKU) {
+			shikiryoku = Constants.MAX_SHIKIRYOKU;
 		}
 		
 		//最終回復日時を計算
 		if (recovSikiryoku > 0) {
-			if (shikiryoku == 9) {
+			if (shikiryoku == Constants.MAX_SHIKIRYOKU) {
 				lastRecovTime = System.DateTime.Now;
 			} else {
 				//1回以上回復時に最終回復日時を更新
-				int resetSecond = (int)(elapseTime.TotalSeconds - (recovSikiryoku * 30 * 60));
+				int resetSecond = (int)(elapseTime.TotalSeconds - (recovSikiryoku * Constants.RECOV_SHIKI_TIME * 60));
 				TimeSpan reductESpan = new System.TimeSpan(0, 0, resetSecond);
 				lastRecovTime = System.DateTime.Now.Subtract(reductESpan);
 			}
 		}
-		TimeSpan recovTimeSpan = new TimeSpan(0, 30, 0);
+		TimeSpan recovTimeSpan = new TimeSpan(0, Constants.RECOV_SHIKI_TIME, 0);
 		nextRecovTime = lastRecovTime.Add(recovTimeSpan);
 		
 		//回復につかう残り秒数
-		if (shikiryoku == 9) {
+		if (shikiryoku == Constants.MAX_SHIKIRYOKU) {
 			recovTime = TimeSpan.FromTicks(0);
 			if (IsInvoking(("CalcShikiryoku"))) {
 				CancelInvoke("CalcShikiryoku");
@@ -391,7 +391,7 @@ public class MenuMain : MonoBehaviour
 	
 	void UpdateShikiryokuLabel() {
 		lblShikiryoku.text = shikiryoku.ToString();
-		if (shikiryoku < 9) {
+		if (shikiryoku < Constants.MAX_SHIKIRYOKU) {
 			lblRecovTime.text = recovTime.Minutes.ToString("D2") + ":" + recovTime.Seconds.ToString("D2");
 		} else {
 			lblRecovTime.text = "00:00";

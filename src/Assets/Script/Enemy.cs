@@ -45,7 +45,7 @@ public class Enemy : MonoBehaviour {
 	void Update () {
 		if(!Application.loadedLevelName.Equals("GameScene"))	return;
 		// 敵のを追加する前にデータ読み込み
-		if(GameMain.gameMode==0){
+		if(GameMain.gameMode==Constants.GAME_MODE.INIT){
 	
 			nowShowNo   = 0;
 			toubatsuSu  = 0;
@@ -145,7 +145,7 @@ public class Enemy : MonoBehaviour {
 		
 		float ritsu = (float)toubatsuSu / (float)allNum;
 		if(ritsu > 1.0f) ritsu = 1.0f;
-		string label  = "討伐率："+ Mathf.FloorToInt(ritsu * 100.0f) + "%";
+		string label  = Constants.TOUBATSU_LABEL_TEXT + Mathf.FloorToInt(ritsu * 100.0f) + "%";
 		
 		toubatsuLabel.text 	 = label;
 		toubatsuGauge.fillAmount = ritsu;

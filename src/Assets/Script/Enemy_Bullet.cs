@@ -58,7 +58,7 @@ public class Enemy_Bullet : MonoBehaviour {
 
 		if(!Application.loadedLevelName.Equals("GameScene"))	return;
 		// バトルが終わったときに
-		if(GameMain.gameMode==0){
+		if(GameMain.gameMode==Constants.GAME_MODE.INIT){
 			Destroy(gameObject);
 		}else if(GameMain.gameMode==Constants.GAME_MODE.PAUSE){
 			TweenPosition ts = gameObject.GetComponent<TweenPosition>();

@@ -158,9 +158,9 @@ public class Enemy_Obj : MonoBehaviour
 	private void startMove(){
 
 		TweenPosition tp = gameObject.AddComponent<TweenPosition>();
-		tp.from.Set(630f,data.getStartY(),0);
-		tp.to.Set(240f, data.getStartY(),0);
-		tp.duration = 1f;
+		tp.from.Set(Constants.enemyStartPosX,data.getStartY(),0);
+		tp.to.Set(Constants.enemyConstPosX, data.getStartY(),0);
+		tp.duration = Constants.startMoveTime;
 		tp.eventReceiver = gameObject;
 		tp.callWhenFinished = "FinishedStartMode";
 		tp.ignoreTimeScale = false;
@@ -222,19 +222,19 @@ public class Enemy_Obj : MonoBehaviour
 		if(data.getShotNum() == 2 && bulletNo == 1){
 			return new Vector3 (pos.x
 
-				, pos.y + 20f  ,
+				, pos.y + Constants.ENEMY_BULLET_2_1_Y,
 				pos.z);
 		}
 		if(data.getShotNum() == 2 && bulletNo == 2){
 			return new Vector3 (pos.x
 
-				, pos.y - 20f ,
+				, pos.y + Constants.ENEMY_BULLET_2_2_Y,
 				pos.z);
 		}
 		if(data.getShotNum() == 3 && bulletNo == 1){
 			return new Vector3 (pos.x
 
-				, pos.y + 80f ,
+				, pos.y + Constants.ENEMY_BULLET_3_1_Y,
 				pos.z);
 		}
 		if(data.getShotNum() == 3 && bulletNo == 2){
@@ -246,31 +246,31 @@ public class Enemy_Obj : MonoBehaviour
 		if(data.getShotNum() == 3 && bulletNo == 3){
 			return new Vector3 (pos.x
 
-				, pos.y - 80f,
+				, pos.y + Constants.ENEMY_BULLET_3_3_Y,
 				pos.z);
 		}
 		if(data.getShotNum() == 4 && bulletNo == 1){
 			return new Vector3 (pos.x
 
-				, pos.y + 90f,
+				, pos.y + Constants.ENEMY_BULLET_4_1_Y,
 				pos.z);
 		}
 		if(data.getShotNum() == 4 && bulletNo == 2){
 			return new Vector3 (pos.x
 
-				, pos.y + 45f ,
+				, pos.y + Constants.ENEMY_BULLET_4_2_Y,
 				pos.z);
 		}
 		if(data.getShotNum() == 4 && bulletNo == 3){
 			return new Vector3 (pos.x
 
-				, pos.y - 45f ,
+				, pos.y + Constants.ENEMY_BULLET_4_3_Y,
 				pos.z);
 		}
 		if(data.getShotNum() == 4 && bulletNo == 4){
 			return new Vector3 (pos.x
 
-				, pos.y - 90f ,
+				, pos.y + Constants.ENEMY_BULLET_4_4_Y,
 				pos.z);
 		}
 		return pos;
@@ -299,11 +299,11 @@ public class Enemy_Obj : MonoBehaviour
 
 		float chara_w, chara_h;
 		if (data.getBossFlg ()) {
-			chara_w = 350f;
-			chara_h = 280f;
+			chara_w = Constants.BOSS_IMG_SIZE_X;
+			chara_h = Constants.BOSS_IMG_SIZE_Y;
 		} else {
-			chara_w = 150f;
-			chara_h = 140f;
+			chara_w = Constants.ZAKO_IMG_SIZE_X;
+			chara_h = Constants.ZAKO_IMG_SIZE_Y;
 		}
 
 		if (p.x - chara_w / 2 < 0f) {
@@ -354,7 +354,7 @@ public class Enemy_Obj : MonoBehaviour
 
 	void OnTriggerEnter(Collider other){
 
-		if(other.tag == "PlayerBullet" && nowTairyoku > 0 && mode != Constants.ENEMY_MODE.START){
+		if(other.tag == Constants.TAG_PLAYER_BULLET && nowTairyoku > 0 && mode != Constants.ENEMY_MODE.START){
 
 			// 爆発エフェクト
 			GameObject explosiveObj = (GameObject)Instantiate (bombPrefab,other.transform.position, Quaternion.identity);
@@ -399,7 +399,7 @@ public class Enemy_Obj : MonoBehaviour
 
 	void OnTriggerStay(Collider other){
 
-		if(other.gameObject.tag == "PlayerHadou" && nowTairyoku > 0 && mode != Constants.ENEMY_MODE.START){
+		if(other.gameObject.tag == Constants.TAG_PLAYER_HADOU && nowTairyoku > 0 && mode != Constants.ENEMY_MODE.START){
 
 			hadouDamageCnt++;
 			if(hadouDamageCnt >= 10){

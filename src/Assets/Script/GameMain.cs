@@ -38,7 +38,7 @@ public class GameMain : MonoBehaviour
 	void Awake ()
 	{
 		// PCで60FPSで動くようにする
-		Application.targetFrameRate = 60;
+		Application.targetFrameRate = Constants.FPS;
 	}
 
 	void Start()
@@ -136,7 +136,7 @@ public class GameMain : MonoBehaviour
 				UpdateEnemyInfo ();
 
 				// 残り回数を-1
-				int shikiryoku = PlayerPrefs.GetInt ("shikiryoku", 9);
+				int shikiryoku = PlayerPrefs.GetInt ("shikiryoku", Constants.MAX_SHIKIRYOKU);
 				shikiryoku--;
 				PlayerPrefs.SetInt("shikiryoku", shikiryoku);
 				PlayerPrefs.SetString("LAST_RECOV_TIME", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -158,7 +158,7 @@ public class GameMain : MonoBehaviour
 				}
 
 				// 残り回数を-1
-				int shikiryoku = PlayerPrefs.GetInt ("shikiryoku", 9);
+				int shikiryoku = PlayerPrefs.GetInt ("shikiryoku", Constants.MAX_SHIKIRYOKU);
 				shikiryoku--;
 				PlayerPrefs.SetInt("shikiryoku", shikiryoku);
 				PlayerPrefs.SetString("LAST_RECOV_TIME", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -275,8 +275,8 @@ public class GameMain : MonoBehaviour
 	{
 		nowPage++;
 		btLeft.SetActive (true);
-		if (nowPage >= 7) {
-			nowPage = 7;
+		if (nowPage >= Constants.MAX_PAGE_TUTORIAL) {
+			nowPage = Constants.MAX_PAGE_TUTORIAL;
 			btRight.SetActive (false);
 		}
 		tutorialSprite.spriteName = "tyu" + nowPage;

@@ -6,7 +6,7 @@ public class HowtoWindow : MonoBehaviour
 
 	void SetMessageLabel()
 	{
-		int r = Random.Range (0, 7) + 1;
+		int r = Random.Range (0, Constants.MAX_PAGE_TUTORIAL) + 1;
 		howtoSprite.spriteName = "tyu" + r;
 	}
 }

@@ -83,7 +83,7 @@ public class DictionaryMain : MonoBehaviour {
 		
 		// 次への矢印表示
 		nowPage = 1;
-		maxPage = Mathf.CeilToInt(maxEnemyCnt / 8f);
+		maxPage = Mathf.CeilToInt((float)maxEnemyCnt / Constants.DICTIONARY_ICON_MAX);
         nowShowDetailNo = -1;
         
         btLeft.SetActive(false);
@@ -97,7 +97,7 @@ public class DictionaryMain : MonoBehaviour {
 	 */
 	private void UpdatePage(){
 		// ページ目先頭
-		int offset = (nowPage - 1) * 8;
+		int offset = (nowPage - 1) * Constants.DICTIONARY_ICON_MAX;
 		
 		// 収集率、ページ数
 		lblCompRate.text = Mathf.FloorToInt((float)smashEnemyCnt / (float)maxEnemyCnt * 100) + "%";
@@ -271,7 +271,7 @@ public class DictionaryMain : MonoBehaviour {
 	 */
 	private void ClickTweet(){
 		EnemyData_Dic enemy = (EnemyData_Dic)enemyList[selectEnemyNo];
-		string tweetStr = "大砲撃ちまくりだニャ～「出撃！ネコ戦艦」" + enemy.getTweet();
+		string tweetStr = Constants.TWETTER_STR + enemy.getTweet();
 		SocialConector.PostMessage(SocialConector.ServiceType.Twitter, tweetStr ,"http://www.app.example/android/index.html");
 
         bool sound = PlayerPrefs.GetInt("sound", 1) == 1 ? true : false;
@@ -286,7 +286,7 @@ public class DictionaryMain : MonoBehaviour {
 	private void OpenEnemyDetailWindow(int iconNo){
 
 		// 選択敵番クリックしたアイコンの位置＋ページ数により決定
-		selectEnemyNo = ( (nowPage - 1) * 8 ) + iconNo;
+		selectEnemyNo = ( (nowPage - 1) * Constants.DICTIONARY_ICON_MAX ) + iconNo;
 		EnemyData_Dic enemy = (EnemyData_Dic)enemyList[selectEnemyNo];
 
 		// 撃墜していなければ処理しない

@@ -218,9 +218,9 @@ public class Player : MonoBehaviour {
 	private void startMove(){
 		// Tweenアニメインスタンス作成
 		TweenPosition tp = gameObject.AddComponent<TweenPosition>();
-		tp.from.Set(-630 , 0 , 0);
-		tp.to.Set(-320 , 0 , 0);
-		tp.duration = 1f;
+		tp.from.Set(Constants.playerStartPosX , 0 , 0);
+		tp.to.Set(Constants.playerConstPosX , 0 , 0);
+		tp.duration = Constants.startMoveTime;
 		tp.ignoreTimeScale = false;
 		tp.eventReceiver = gameObject;
 		tp.callWhenFinished = "destroyAllTweenPosition";
@@ -333,17 +333,17 @@ public class Player : MonoBehaviour {
 			}
 		}else if(dansu == 2){
 			if(bulletNo == 1){
-            	return new Vector3(pos.x , pos.y + 20 , pos.z);
+            	return new Vector3(pos.x , pos.y + Constants.PLAYER_BULLET_2_1_Y , pos.z);
 			} else if(bulletNo == 2){
-            	return new Vector3(pos.x , pos.y + -20 , pos.z);
+            	return new Vector3(pos.x , pos.y + Constants.PLAYER_BULLET_2_2_Y , pos.z);
 			}
 		}else if(dansu == 3){
 			if(bulletNo == 1){
-            	return new Vector3(pos.x , pos.y + 40 , pos.z);
+            	return new Vector3(pos.x , pos.y + Constants.PLAYER_BULLET_3_1_Y , pos.z);
 			} else if(bulletNo == 2){
             	return new Vector3(pos.x , pos.y , pos.z);
 			} else if(bulletNo == 3){
-            	return new Vector3(pos.x , pos.y + -40 , pos.z);
+            	return new Vector3(pos.x , pos.y + Constants.PLAYER_BULLET_3_3_Y , pos.z);
 			}
 		}
 		return pos;
@@ -391,7 +391,7 @@ public class Player : MonoBehaviour {
 		}
 
 		// 相手のタグで処理を分岐
-        if(other.tag == "EnemyBullet")
+        if(other.tag == Constants.TAG_ENEMY_BULLET)
 		{
 			// 爆弾生成
 			GameObject obj = (GameObject)GameObject.Instantiate(bombPrefab , other.transform.position , Quaternion.identity);
@@ -437,7 +437,7 @@ public class Player : MonoBehaviour {
 	void OnTriggerStay(Collider other) {
 		
 		// 接触通知（熱線）
-		if(other.gameObject.tag == "EnemyHadou"){
+		if(other.gameObject.tag == Constants.TAG_ENEMY_HADOU){
 			// ダメージ判定
 			if(GameMain.gameMode == Constants.GAME_MODE.BATTLE){
 				// ダメージ判定カウント
@@ -578,7 +578,7 @@ public class Player : MonoBehaviour {
 		// Tweenアニメインスタンス作成
 		TweenPosition tp = gameObject.AddComponent<TweenPosition>();
 		tp.from.Set(pos.x , pos.y , pos.z);
-		tp.to.Set(-630 , pos.y , pos.z);
+		tp.to.Set(Constants.playerStartPosX , pos.y , pos.z);
 		tp.duration = 1f;
 		tp.ignoreTimeScale = false;
 		tp.eventReceiver = gameObject;

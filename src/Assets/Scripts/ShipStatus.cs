@@ -121,25 +121,25 @@ public class ShipStatus : MonoBehaviour {
 			
 			// ステータスレベル
 			// 火力
-			if (saveShipData.getAttackLv() == 10) {
+			if (saveShipData.getAttackLv() == Constants.MAX_STATUS_LEVEL) {
 				lblKaryokuLv.text = "LV 最大";
 			} else {
 				lblKaryokuLv.text = "LV" + saveShipData.getAttackLv().ToString();
 			}
 			// 耐久
-			if (saveShipData.getHpLv() == 10) {
+			if (saveShipData.getHpLv() == Constants.MAX_STATUS_LEVEL) {
 				lblTairyokuLv.text = "LV 最大";
 			} else {
 				lblTairyokuLv.text = "LV" + saveShipData.getHpLv().ToString();
 			}
 			// 速力
-			if (saveShipData.getSpeedLv() == 10) {
+			if (saveShipData.getSpeedLv() == Constants.MAX_STATUS_LEVEL) {
 				lblSokuryokuLv.text = "LV 最大";
 			} else {
 				lblSokuryokuLv.text = "LV" + saveShipData.getSpeedLv().ToString();
 			}
 			// 射速
-			if (saveShipData.getShotSpeedLv() == 10) {
+			if (saveShipData.getShotSpeedLv() == Constants.MAX_STATUS_LEVEL) {
 				lblShasokuLv.text = "LV 最大";
 			} else {
 				lblShasokuLv.text = "LV" + saveShipData.getShotSpeedLv().ToString();
@@ -476,7 +476,7 @@ public class ShipStatus : MonoBehaviour {
 			// BGMの音量調整
 			bgm.volume = 0.3f;
 			if (!(IsInvoking ("ChangeVolume_Nomal"))) {
-				Invoke ("ChangeVolume_Nomal", 8f);
+				Invoke ("ChangeVolume_Nomal", Constants.SUCCESS_SE_TIME);
 			}
 		}
 	}

@@ -101,7 +101,7 @@ public class Splash : MonoBehaviour
         if (findDBFlg && updDBFlg_ver1_3 && !updDBFlg_ver1_5)
         {
             Debug.Log("updNowFlg = " + updNowFlg);
-            if (PlayerPrefs.GetInt("DBVersion") == 2
+            if (PlayerPrefs.GetInt("DBVersion") == Constants.DB_VERSION_VER1_3
                 && !updNowFlg)
             {
                 Debug.Log("updNowFlg -> true");
@@ -182,7 +182,7 @@ public class Splash : MonoBehaviour
                     
 
                     findDBFlg = true;
-                    PlayerPrefs.SetInt("DBVersion", 3);
+                    PlayerPrefs.SetInt("DBVersion", Constants.LAST_DB_VERSION);
                     PlayerPrefs.Save();
 
                     print("checkDB完了-新規");
@@ -196,7 +196,7 @@ public class Splash : MonoBehaviour
 
 
                     findDBFlg = true;
-                    PlayerPrefs.SetInt("DBVersion", 3);
+                    PlayerPrefs.SetInt("DBVersion", Constants.LAST_DB_VERSION);
                     PlayerPrefs.Save();
                 }
                 catch (System.Exception e)
@@ -567,7 +567,7 @@ public class Splash : MonoBehaviour
         //-------------------------------------------------------------------
 
         //1.3対応したというバージョンを指定する
-        PlayerPrefs.SetInt("DBVersion", 2);
+        PlayerPrefs.SetInt("DBVersion", Constants.DB_VERSION_VER1_3);
         PlayerPrefs.Save();
 
         updDBFlg_ver1_3 = true;
@@ -1066,7 +1066,7 @@ public class Splash : MonoBehaviour
         if (updResult)
         {
             //1.5対応したというバージョンを指定する
-            PlayerPrefs.SetInt("DBVersion", 3);
+            PlayerPrefs.SetInt("DBVersion", Constants.DB_VERSION_VER1_5);
             PlayerPrefs.Save();
 
             updDBFlg_ver1_5 = true;

@@ -178,7 +178,7 @@ public class StageSelect : MonoBehaviour {
 		if (maxShowStageNo <= 0) {
 			
 			// 最大ステージNo
-			maxShowStageNo = 80;
+			maxShowStageNo = Constants.MAX_STAGE_NO;
 			// 選択中ステージNo
 			selectStageNo = maxShowStageNo;
 			
