@@ -104,8 +104,7 @@ public class MenuMain : MonoBehaviour
 			pnlWindowCollider.SetActive(false);
 	    	storeWindow.SetActive(true);
 	    	
-	    	string buyBtnSpUnique = "";
-	    	buyBtnSpUnique = "en-a";
+	    	string buyBtnSpUnique = "en-a";
 	    
 		    btBuy.normalSprite = buyBtnSpUnique + "1";
 			btBuy.hoverSprite = buyBtnSpUnique + "1";

@@ -17,7 +17,7 @@ public class Common : MonoBehaviour {
 	 */
 	
 	public static float CalcBulletRepeatTime(float shasoku){
-		return 0.5f / ((float)0.3f + shasoku / (float)100);
+		return 0.5f / (0.3f + shasoku / 100f);
 	}
 	
 	/* 敵の弾発射間隔計算メソッド
@@ -25,7 +25,7 @@ public class Common : MonoBehaviour {
 	 */
 	
 	public static float CalcBulletRepeatTime_Enemy(float shasoku){
-		return 0.5f / ((float)0.1f + shasoku / (float)150);
+		return 0.5f / (0.1f + shasoku / 150f);
 	}
 	
 	public static int CalcBulletPower(float karyoku, float shasoku){
@@ -37,9 +37,9 @@ public class Common : MonoBehaviour {
 	 */
 	
 	public static float CalcSpeed_Player(float sokuryoku){
-		return sokuryoku * (float)0.2f / 2f;
+		return sokuryoku * 0.2f / 2f;
 	}
 	public static float CalcSpeed(float sokuryoku){
-		return sokuryoku * (float)0.2f;
+		return sokuryoku * 0.2f;
 	}
 }

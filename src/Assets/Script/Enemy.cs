@@ -143,7 +143,7 @@ public class Enemy : MonoBehaviour {
 		int allNum = data.Count;
 		if(bossFlg) allNum--;
 		
-		float ritsu = (float)toubatsuSu / (float)allNum;
+		float ritsu = (float)toubatsuSu / allNum;
 		if(ritsu > 1.0f) ritsu = 1.0f;
 		string label  = Constants.TOUBATSU_LABEL_TEXT + Mathf.FloorToInt(ritsu * 100.0f) + "%";
 		

@@ -190,7 +190,7 @@ public class Enemy_Obj : MonoBehaviour
 		GameObject obj = (GameObject)Instantiate (bulletPrefab, GetBulletPos(bulNo), Quaternion.identity);
 		Enemy_Bullet bullet = obj.GetComponent<Enemy_Bullet> ();
 		bullet.speed = data.getShasoku ();
-		bullet.angle = (int)angleDegree;
+		bullet.angle = angleDegree;
 		bullet.power = Common.CalcBulletPower(data.getKaryoku(),data.getShasoku());
 		bullet.playerObj = this.playerObj;
 	}

@@ -53,7 +53,7 @@ public class HadouTrriger : MonoBehaviour
 	// ハドウのタイマー表示更新
 	private void UpdateHadouTimer()
 	{
-		System.TimeSpan tsHadou = new System.TimeSpan ((long)(int)hadouTimer * System.TimeSpan.TicksPerSecond);
+		System.TimeSpan tsHadou = new System.TimeSpan ((int)hadouTimer * System.TimeSpan.TicksPerSecond);
 		lblHadouTime.text = tsHadou.Minutes + ":" + tsHadou.Seconds.ToString ("D2");
 	}
 

@@ -100,7 +100,7 @@ public class DictionaryMain : MonoBehaviour {
 		int offset = (nowPage - 1) * Constants.DICTIONARY_ICON_MAX;
 		
 		// 収集率、ページ数
-		lblCompRate.text = Mathf.FloorToInt((float)smashEnemyCnt / (float)maxEnemyCnt * 100) + "%";
+		lblCompRate.text = Mathf.FloorToInt((float)smashEnemyCnt / maxEnemyCnt * 100) + "%";
 		lblPage.text = nowPage + " / " + maxPage;
 		
 		// スプライト更新処理

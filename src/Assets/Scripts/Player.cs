@@ -241,8 +241,7 @@ public class Player : MonoBehaviour {
 	 * 移動入力
 	 */
 	void MoveInput(Vector3 tPos){
-		Vector3 realPos = new Vector3(tPos.x , tPos.y , 0);
-		touchPos = realPos;
+		touchPos = new Vector3(tPos.x , tPos.y , 0);
 
 		// 移動方向
 		float r = Mathf.Atan2(this.transform.position.y - touchPos.y , this.transform.position.x - touchPos.x);
