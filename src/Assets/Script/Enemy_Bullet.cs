@@ -35,7 +35,7 @@ public class Enemy_Bullet : MonoBehaviour {
 		
 		float m = (from.y - to.y) / (from.x - to.x);
 		
-		float x_360 = from.y - m * (from.x + 500);
+		float endY = from.y - m * (from.x + 500);
 		
 		// 進まなければならない移動菅
 		float hankei = Mathf.Sqrt((from.x - to.x) * (from.x - to.x) + (from.y - to.y) * (from.y - to.y));
@@ -45,7 +45,7 @@ public class Enemy_Bullet : MonoBehaviour {
 		// 移動を登録
 			TweenPosition ts = gameObject.AddComponent<TweenPosition>();
 			ts.from = from;
-			ts.to = new Vector3(-500, x_360, from.z);
+			ts.to = new Vector3(-500, endY, from.z);
 			ts.duration = time;
 			// 終了時に自動削除するためのメソッドを登録
 			ts.eventReceiver = gameObject;

@@ -136,7 +136,7 @@ public class Enemy_Data{
 	public float getShowTime(){
 		return showTime;
 	}
-	public void setshowTime(float showTime){
+	public void setShowTime(float showTime){
 		this.showTime = showTime;
 	}
 	// 登場Y位置プロパティ

@@ -30,8 +30,6 @@ public class Enemy_Obj : MonoBehaviour
 
 	float hadouTimer;
 
-	bool hadouSq;
-
 	void Start()
 	{
 		GameObject anchorObj = GameObject.Find ("Anchor");

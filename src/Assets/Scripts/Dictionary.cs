@@ -342,7 +342,7 @@ public class DictionaryMain : MonoBehaviour {
 		
 		// 敵情報カウント初期化
 		int row = 0;
-		int cMax = 0;
+		int smashCnt = 0;
 		
 		for (int i=0; i<dtEnemy.Rows.Count; i++){
 
@@ -362,13 +362,13 @@ public class DictionaryMain : MonoBehaviour {
 			
 			row++;
 			if(enemy.getSmashFlg() == true){
-				cMax++;
+				smashCnt++;
 			}
 		}
 		
 		// 敵情報、撃墜済数設定
 		maxEnemyCnt = row;
-		smashEnemyCnt = cMax;
+		smashEnemyCnt = smashCnt;
 		
 		db.Close();
 	}
@@ -425,7 +425,7 @@ public class EnemyData_Dic{
         return this.imgNm;
     }
 
-    public void setImgNo(string imgNm) {
+    public void setImgNm(string imgNm) {
         this.imgNm = imgNm;
     }
 

@@ -842,13 +842,13 @@ public class Splash : MonoBehaviour
 
 
         //DB更新処理-----
-        for (int endlpi = 0; endlpi < updDataArray_enemyNo.Count; endlpi++)
+        for (int i = 0; i < updDataArray_enemyNo.Count; i++)
         {
             UpdateDB_ver1_5_2(
-            int.Parse(updDataArray_enemyNo[endlpi].ToString()),
-            int.Parse(updDataArray_sortNo[endlpi].ToString()),
-            int.Parse(updDataArray_shotSpeed[endlpi].ToString()),
-            int.Parse(updDataArray_shotKankaku[endlpi].ToString()));
+            int.Parse(updDataArray_enemyNo[i].ToString()),
+            int.Parse(updDataArray_sortNo[i].ToString()),
+            int.Parse(updDataArray_shotSpeed[i].ToString()),
+            int.Parse(updDataArray_shotKankaku[i].ToString()));
         }
 
         //入力値の破棄
@@ -976,24 +976,24 @@ public class Splash : MonoBehaviour
         insDataArray_smashFlg.Add(0);
         insDataArray_dictionarySort.Add(12);
 
-        for (int endlpi = 0; endlpi < insDataArray_enemyNo.Count; endlpi++)
+        for (int i = 0; i < insDataArray_enemyNo.Count; i++)
         {
             UpdateDB_ver1_5_3(
-            int.Parse(insDataArray_enemyNo[endlpi].ToString()),
-            insDataArray_enemyNm[endlpi].ToString(),
-            insDataArray_imgNm[endlpi].ToString(),
-            insDataArray_caption[endlpi].ToString(),
-            insDataArray_tweet[endlpi].ToString(),
-            int.Parse(insDataArray_point[endlpi].ToString()),
-            int.Parse(insDataArray_attack[endlpi].ToString()),
-            int.Parse(insDataArray_hp[endlpi].ToString()),
-            int.Parse(insDataArray_speed[endlpi].ToString()),
-            int.Parse(insDataArray_shotSpeed[endlpi].ToString()),
-            int.Parse(insDataArray_shotKankaku[endlpi].ToString()),
-            int.Parse(insDataArray_shotNum[endlpi].ToString()),
-            int.Parse(insDataArray_datenFlg[endlpi].ToString()),
-            int.Parse(insDataArray_smashFlg[endlpi].ToString()),
-            int.Parse(insDataArray_dictionarySort[endlpi].ToString()));
+            int.Parse(insDataArray_enemyNo[i].ToString()),
+            insDataArray_enemyNm[i].ToString(),
+            insDataArray_imgNm[i].ToString(),
+            insDataArray_caption[i].ToString(),
+            insDataArray_tweet[i].ToString(),
+            int.Parse(insDataArray_point[i].ToString()),
+            int.Parse(insDataArray_attack[i].ToString()),
+            int.Parse(insDataArray_hp[i].ToString()),
+            int.Parse(insDataArray_speed[i].ToString()),
+            int.Parse(insDataArray_shotSpeed[i].ToString()),
+            int.Parse(insDataArray_shotKankaku[i].ToString()),
+            int.Parse(insDataArray_shotNum[i].ToString()),
+            int.Parse(insDataArray_datenFlg[i].ToString()),
+            int.Parse(insDataArray_smashFlg[i].ToString()),
+            int.Parse(insDataArray_dictionarySort[i].ToString()));
         }
 
         insDataArray_enemyNo.Clear();
